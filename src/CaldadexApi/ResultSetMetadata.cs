@@ -1,0 +1,13 @@
+namespace WeltaRel.CaldadexApi
+{
+    /// <summary>
+    /// Paging data: count, offset and limit.
+    /// </summary>
+    class ResultSetMetadata
+    {
+        public int count { get; set; }
+        public int offset { get; set; }
+        public int limit { get; set; }
+
+    }
+}
