@@ -9,6 +9,7 @@ namespace WeltaRel
         {
             InitializeComponent();
             this.DataContext = ViewModel;
+            ViewModel.PropertyChanged += View_OnViewModelStatusChanged;
         }
 
         /// <summary>

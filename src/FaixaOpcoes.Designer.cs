@@ -7,6 +7,10 @@ namespace WeltaRel
     {
         internal RibbonTab tab1;
         internal RibbonGroup group1;
+        internal RibbonButton buttonConfigGlobal;
+        internal RibbonButton button1;
+        internal RibbonButton button2;
+        internal RibbonButton button3;
         internal RibbonSeparator separator1;
         internal RibbonSeparator separator3;
 

@@ -1,7 +1,6 @@
 #nullable enable
 using Microsoft.Office.Interop.MSProject;
 using WeltaRel.Config;
-using WeltaRel.Project.View;
 using WeltaRel.CaldadexApi;
 using System;
 using System.Collections.Generic;
@@ -234,7 +233,7 @@ namespace WeltaRel.Project
             {
                 task.OutlineLevel = (short)taskApi.level;
             }
-            catch (Exception e)
+            catch (System.Exception e)
             {
                 ConfigAppService.SalvaErroEmArquivo(e.Message, e.StackTrace);
                 // A task at an outline level Project cannot accept discards every task in the open

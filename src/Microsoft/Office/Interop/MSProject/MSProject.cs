@@ -7,9 +7,10 @@ namespace Microsoft.Office.Interop.MSProject
 
     /// <summary>
     /// Embedded COM interop types: only the members the add-in calls are declared, each bound to
-    /// Project by its DispId.
+    /// Project by its DispId. The interfaces, and the enums their members take, carry no
+    /// TypeIdentifier, so that other assemblies, such as a stand-in for Project, can implement them.
     /// </summary>
-    [Guid("000C0C43-0000-0000-C000-000000000046"), TypeIdentifier, DefaultMember("Name")]
+    [Guid("000C0C43-0000-0000-C000-000000000046"), DefaultMember("Name")]
     [ComImport]
     public interface Calendar
     {
@@ -29,7 +30,7 @@ namespace Microsoft.Office.Interop.MSProject
         Exceptions Exceptions { [MethodImpl(MethodImplOptions.InternalCall), DispId(222298144)] [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 
-    [DefaultMember("Item"), TypeIdentifier, Guid("000C0C44-0000-0000-C000-000000000046")]
+    [DefaultMember("Item"), Guid("000C0C44-0000-0000-C000-000000000046")]
     [ComImport]
     public interface Calendars : IEnumerable
     {
@@ -42,7 +43,7 @@ namespace Microsoft.Office.Interop.MSProject
         new IEnumerator GetEnumerator();
     }
 
-    [TypeIdentifier, DefaultMember("Name"), Guid("000C0C52-0000-0000-C000-000000000046")]
+    [DefaultMember("Name"), Guid("000C0C52-0000-0000-C000-000000000046")]
     [ComImport]
     public interface Day
     {
@@ -56,7 +57,7 @@ namespace Microsoft.Office.Interop.MSProject
         string Name { [MethodImpl(MethodImplOptions.InternalCall), DispId(0)] [return: MarshalAs(UnmanagedType.BStr)] get; }
     }
 
-    [Guid("000C0C51-0000-0000-C000-000000000046"), TypeIdentifier]
+    [Guid("000C0C51-0000-0000-C000-000000000046")]
     [ComImport]
     public interface Days : IEnumerable
     {
@@ -67,7 +68,7 @@ namespace Microsoft.Office.Interop.MSProject
         Day this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [MethodImpl(MethodImplOptions.InternalCall), DispId(0)] [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 
-    [TypeIdentifier, Guid("936F4D59-007B-4F7B-8932-90A40FC44391"), DefaultMember("Name")]
+    [Guid("936F4D59-007B-4F7B-8932-90A40FC44391"), DefaultMember("Name")]
     [ComImport]
     public interface Exception
     {
@@ -78,7 +79,7 @@ namespace Microsoft.Office.Interop.MSProject
         void Delete();
     }
 
-    [DefaultMember("Item"), Guid("9DBAEC97-ADA1-4488-8845-818E734F182E"), TypeIdentifier]
+    [DefaultMember("Item"), Guid("9DBAEC97-ADA1-4488-8845-818E734F182E")]
     [ComImport]
     public interface Exceptions : IEnumerable
     {
@@ -94,7 +95,7 @@ namespace Microsoft.Office.Interop.MSProject
         Exception Add([In] PjExceptionType Type, [In, MarshalAs(UnmanagedType.Struct)] object Start, [MarshalAs(UnmanagedType.Struct), In, Optional] object Finish, [MarshalAs(UnmanagedType.Struct), Optional, In] object Occurrences, [Optional, MarshalAs(UnmanagedType.Struct), In] object Name, [In, MarshalAs(UnmanagedType.Struct), Optional] object Period, [MarshalAs(UnmanagedType.Struct), Optional, In] object DaysOfWeek, [MarshalAs(UnmanagedType.Struct), Optional, In] object MonthPosition, [In, Optional, MarshalAs(UnmanagedType.Struct)] object MonthItem, [Optional, In, MarshalAs(UnmanagedType.Struct)] object Month, [Optional, MarshalAs(UnmanagedType.Struct), In] object MonthDay);
     }
 
-    [DefaultMember("Name"), TypeIdentifier, Guid("000C0C4D-0000-0000-C000-000000000046")]
+    [DefaultMember("Name"), Guid("000C0C4D-0000-0000-C000-000000000046")]
     [ComImport]
     public interface Month
     {
@@ -105,12 +106,247 @@ namespace Microsoft.Office.Interop.MSProject
         Days Days { [MethodImpl(MethodImplOptions.InternalCall), DispId(10)] [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 
-    [Guid("000C0C4C-0000-0000-C000-000000000046"), TypeIdentifier]
+    [Guid("000C0C4C-0000-0000-C000-000000000046")]
     [ComImport]
     public interface Months : IEnumerable
     {
         [DispId(0)]
         Month this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [MethodImpl(MethodImplOptions.InternalCall), DispId(0)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+    }
+
+    /// <summary>
+    /// The host application; ProjectTaskNew comes from its event source, _EProjectApp2.
+    /// </summary>
+    [Guid("00020AFF-0000-0000-C000-000000000046")]
+    [ComImport]
+    public interface Application : _EProjectApp2_Event
+    {
+        [DispId(5002)]
+        Project ActiveProject { [MethodImpl(MethodImplOptions.InternalCall), DispId(5002)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        [DispId(5083)]
+        Calendars GlobalBaseCalendars { [MethodImpl(MethodImplOptions.InternalCall), DispId(5083)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        [MethodImpl(MethodImplOptions.InternalCall), DispId(618)]
+        bool BaseCalendarCreate([In, MarshalAs(UnmanagedType.BStr)] string Name, [In, Optional, MarshalAs(UnmanagedType.Struct)] object FromName);
+
+        [MethodImpl(MethodImplOptions.InternalCall), DispId(619)]
+        bool BaseCalendarDelete([In, MarshalAs(UnmanagedType.BStr)] string Name);
+
+        [DispId(5020)]
+        string Version { [MethodImpl(MethodImplOptions.InternalCall), DispId(5020)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+    }
+
+    [Guid("5066D7C4-1ED7-48C4-ACE7-299E109D368C"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [ComImport]
+    public interface _EProjectApp2
+    {
+        /// <summary>
+        /// ID is the new task's UniqueID, not its row ID.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.InternalCall), DispId(26)]
+        void ProjectTaskNew([In, MarshalAs(UnmanagedType.Interface)] Project pj, [In] int ID);
+    }
+
+    [ComEventInterface(typeof(_EProjectApp2), typeof(object))]
+    public interface _EProjectApp2_Event
+    {
+        event _EProjectApp2_ProjectTaskNewEventHandler ProjectTaskNew;
+    }
+
+    public delegate void _EProjectApp2_ProjectTaskNewEventHandler(Project pj, int ID);
+
+    /// <summary>
+    /// Calendar is only read here: the project's own calendar is never replaced.
+    /// </summary>
+    [Guid("00020B00-0000-0000-C000-000000000046")]
+    [ComImport]
+    public interface Project
+    {
+        [DispId(1)]
+        Tasks Tasks { [MethodImpl(MethodImplOptions.InternalCall), DispId(1)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        [DispId(65524)]
+        Application Application { [MethodImpl(MethodImplOptions.InternalCall), DispId(65524)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        [DispId(10)]
+        Calendars BaseCalendars { [MethodImpl(MethodImplOptions.InternalCall), DispId(10)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        [DispId(51)]
+        Calendar Calendar { [MethodImpl(MethodImplOptions.InternalCall), DispId(51)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        [DispId(7)]
+        object ProjectStart { [MethodImpl(MethodImplOptions.InternalCall), DispId(7)] [return: MarshalAs(UnmanagedType.Struct)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(7)] [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+
+        [DispId(187)]
+        double Number1 { [MethodImpl(MethodImplOptions.InternalCall), DispId(187)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(187)] [param: In] set; }
+
+        [DispId(188)]
+        double Number2 { [MethodImpl(MethodImplOptions.InternalCall), DispId(188)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(188)] [param: In] set; }
+
+        [DispId(151)]
+        string Text1 { [MethodImpl(MethodImplOptions.InternalCall), DispId(151)] [return: MarshalAs(UnmanagedType.BStr)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(151)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+
+        [DispId(154)]
+        string Text2 { [MethodImpl(MethodImplOptions.InternalCall), DispId(154)] [return: MarshalAs(UnmanagedType.BStr)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(154)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+
+        [DispId(157)]
+        string Text3 { [MethodImpl(MethodImplOptions.InternalCall), DispId(157)] [return: MarshalAs(UnmanagedType.BStr)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(157)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+    }
+
+    [DefaultMember("Item"), Guid("000C0C40-0000-0000-C000-000000000046")]
+    [ComImport]
+    public interface Tasks : IEnumerable
+    {
+        [DispId(-4), MethodImpl(MethodImplOptions.InternalCall)]
+        [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
+        new IEnumerator GetEnumerator();
+
+        [MethodImpl(MethodImplOptions.InternalCall), DispId(0xfff6)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        Task Add([In, Optional, MarshalAs(UnmanagedType.Struct)] object Name, [In, Optional, MarshalAs(UnmanagedType.Struct)] object Before);
+
+        [DispId(65525)]
+        int Count { [MethodImpl(MethodImplOptions.InternalCall), DispId(65525)] get; }
+    }
+
+    /// <summary>
+    /// UniqueID never changes for a task; ID is its row and changes as rows are added or removed.
+    /// </summary>
+    [Guid("000C0C3F-0000-0000-C000-000000000046"), DefaultMember("UniqueID")]
+    [ComImport]
+    public interface Task
+    {
+        [DispId(0)]
+        int UniqueID { [MethodImpl(MethodImplOptions.InternalCall), DispId(0)] get; }
+
+        [DispId(188743703)]
+        int ID { [MethodImpl(MethodImplOptions.InternalCall), DispId(188743703)] get; }
+
+        [DispId(188743694)]
+        string Name { [MethodImpl(MethodImplOptions.InternalCall), DispId(188743694)] [return: MarshalAs(UnmanagedType.BStr)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(188743694)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+
+        [DispId(188744014)]
+        string Text28 { [MethodImpl(MethodImplOptions.InternalCall), DispId(188744014)] [return: MarshalAs(UnmanagedType.BStr)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(188744014)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+
+        [DispId(188744016)]
+        string Text30 { [MethodImpl(MethodImplOptions.InternalCall), DispId(188744016)] [return: MarshalAs(UnmanagedType.BStr)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(188744016)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
+
+        [DispId(188744960)]
+        object Manual { [MethodImpl(MethodImplOptions.InternalCall), DispId(188744960)] [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+
+        [DispId(188743715)]
+        object Start { [MethodImpl(MethodImplOptions.InternalCall), DispId(188743715)] [return: MarshalAs(UnmanagedType.Struct)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(188743715)] [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+
+        [DispId(188743716)]
+        object Finish { [MethodImpl(MethodImplOptions.InternalCall), DispId(188743716)] [return: MarshalAs(UnmanagedType.Struct)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(188743716)] [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+
+        [DispId(188743712)]
+        object PercentComplete { [MethodImpl(MethodImplOptions.InternalCall), DispId(188743712)] [return: MarshalAs(UnmanagedType.Struct)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(188743712)] [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+
+        [DispId(188743709)]
+        object Duration { [MethodImpl(MethodImplOptions.InternalCall), DispId(188743709)] [return: MarshalAs(UnmanagedType.Struct)] get; }
+
+        [DispId(188743765)]
+        short OutlineLevel { [MethodImpl(MethodImplOptions.InternalCall), DispId(188743765)] get; [MethodImpl(MethodImplOptions.InternalCall), DispId(188743765)] [param: In] set; }
+
+        [DispId(188743918)]
+        Task OutlineParent { [MethodImpl(MethodImplOptions.InternalCall), DispId(188743918)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        [DispId(188743817)]
+        Tasks OutlineChildren { [MethodImpl(MethodImplOptions.InternalCall), DispId(188743817)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        [DispId(188744070)]
+        string Predecessors { [MethodImpl(MethodImplOptions.InternalCall), DispId(188744070)] [return: MarshalAs(UnmanagedType.BStr)] get; }
+
+        [DispId(188743697)]
+        object ConstraintType { [MethodImpl(MethodImplOptions.InternalCall), DispId(188743697)] [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+
+        [DispId(188744125)]
+        TaskDependencies TaskDependencies { [MethodImpl(MethodImplOptions.InternalCall), DispId(188744125)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        [MethodImpl(MethodImplOptions.InternalCall), DispId(188743916)]
+        void Delete();
+    }
+
+    [DefaultMember("Item"), Guid("A7C6ACB1-58C6-11D2-AE5A-00C04FB6F701")]
+    [ComImport]
+    public interface TaskDependencies : IEnumerable
+    {
+        [DispId(-4), MethodImpl(MethodImplOptions.InternalCall)]
+        [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
+        new IEnumerator GetEnumerator();
+
+        [MethodImpl(MethodImplOptions.InternalCall), DispId(0xfff6)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        TaskDependency Add([In, MarshalAs(UnmanagedType.Interface)] Task From, [In, Optional, DefaultParameterValue(PjTaskLinkType.pjFinishToStart)] PjTaskLinkType Type, [In, Optional, MarshalAs(UnmanagedType.Struct)] object Lag);
+    }
+
+    [Guid("A7C6ACB0-58C6-11D2-AE5A-00C04FB6F701")]
+    [ComImport]
+    public interface TaskDependency
+    {
+        [DispId(2)]
+        Task From { [MethodImpl(MethodImplOptions.InternalCall), DispId(2)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        [DispId(4)]
+        PjTaskLinkType Type { [MethodImpl(MethodImplOptions.InternalCall), DispId(4)] get; }
+
+        [DispId(5)]
+        object Lag { [MethodImpl(MethodImplOptions.InternalCall), DispId(5)] [return: MarshalAs(UnmanagedType.Struct)] get; }
+    }
+
+    [Guid("000C0C4E-0000-0000-C000-000000000046")]
+    [ComImport]
+    public interface WeekDays : IEnumerable
+    {
+        [DispId(-4), MethodImpl(MethodImplOptions.InternalCall)]
+        [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType = "System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
+        new IEnumerator GetEnumerator();
+
+        [DispId(0)]
+        WeekDay this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [MethodImpl(MethodImplOptions.InternalCall), DispId(0)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+    }
+
+    [Guid("000C0C4F-0000-0000-C000-000000000046")]
+    [ComImport]
+    public interface WeekDay
+    {
+        /// <summary>
+        /// Set-only and typed as object, as Day's.
+        /// </summary>
+        [DispId(5)]
+        object Working { [MethodImpl(MethodImplOptions.InternalCall), DispId(5)] [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+
+        [DispId(2)]
+        Shift Shift1 { [MethodImpl(MethodImplOptions.InternalCall), DispId(2)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+    }
+
+    [Guid("000C0C50-0000-0000-C000-000000000046")]
+    [ComImport]
+    public interface Shift
+    {
+        [DispId(1)]
+        object Start { [MethodImpl(MethodImplOptions.InternalCall), DispId(1)] [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+
+        [DispId(2)]
+        object Finish { [MethodImpl(MethodImplOptions.InternalCall), DispId(2)] [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+    }
+
+    [Guid("000C0C4A-0000-0000-C000-000000000046")]
+    [ComImport]
+    public interface Years : IEnumerable
+    {
+        [DispId(0)]
+        Year this[[In, MarshalAs(UnmanagedType.Struct)] object Index] { [MethodImpl(MethodImplOptions.InternalCall), DispId(0)] [return: MarshalAs(UnmanagedType.Interface)] get; }
+    }
+
+    [Guid("000C0C4B-0000-0000-C000-000000000046")]
+    [ComImport]
+    public interface Year
+    {
+        [DispId(10)]
+        Months Months { [MethodImpl(MethodImplOptions.InternalCall), DispId(10)] [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 
     /// <summary>
@@ -136,7 +372,7 @@ namespace Microsoft.Office.Interop.MSProject
     /// <summary>
     /// The values start at 1, so default(PjExceptionType) is 0 and names no member.
     /// </summary>
-    [Guid("376D979B-21CB-4699-9D08-E07F87B1085A"), TypeIdentifier("a7107640-94df-1068-855e-00dd01075445", "Microsoft.Office.Interop.MSProject.PjExceptionType")]
+    [Guid("376D979B-21CB-4699-9D08-E07F87B1085A")]
     public enum PjExceptionType
     {
         pjDaily = 1,
@@ -146,5 +382,51 @@ namespace Microsoft.Office.Interop.MSProject
         pjMonthlyPositional = 5,
         pjWeekly = 6,
         pjDayCount = 7
+    }
+
+    [TypeIdentifier("a7107640-94df-1068-855e-00dd01075445", "Microsoft.Office.Interop.MSProject.PjFormatUnit"), Guid("7DA634F0-9223-11CF-982C-00AA00322803")]
+    public enum PjFormatUnit
+    {
+        pjMinutes = 3,
+        pjElapsedMinutes = 4,
+        pjHours = 5,
+        pjElapsedHours = 6,
+        pjDays = 7,
+        pjElapsedDays = 8,
+        pjWeeks = 9,
+        pjElapsedWeeks = 10,
+        pjMonths = 11,
+        pjElapsedMonths = 12,
+        pjMinutesEstimated = 35,
+        pjElapsedMinutesEstimated = 36,
+        pjHoursEstimated = 37,
+        pjElapsedHoursEstimated = 38,
+        pjDaysEstimated = 39,
+        pjElapsedDaysEstimated = 40,
+        pjWeeksEstimated = 41,
+        pjElapsedWeeksEstimated = 42,
+        pjMonthsEstimated = 43,
+        pjElapsedMonthsEstimated = 44
+    }
+
+    [Guid("4F795040-9231-11CF-982C-00AA00322803")]
+    public enum PjTaskLinkType
+    {
+        pjFinishToFinish = 0,
+        pjFinishToStart = 1,
+        pjStartToFinish = 2,
+        pjStartToStart = 3
+    }
+
+    [TypeIdentifier("a7107640-94df-1068-855e-00dd01075445", "Microsoft.Office.Interop.MSProject.PjWeekday"), Guid("F0985230-923C-11CF-982C-00AA00322803")]
+    public enum PjWeekday
+    {
+        pjSunday = 1,
+        pjMonday = 2,
+        pjTuesday = 3,
+        pjWednesday = 4,
+        pjThursday = 5,
+        pjFriday = 6,
+        pjSaturday = 7
     }
 }

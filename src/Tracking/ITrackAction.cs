@@ -1,0 +1,8 @@
+namespace WeltaRel.Tracking
+{
+    interface ITrackAction
+    {
+        string Name { get; set; }
+        dynamic Data();
+    }
+}

@@ -1,0 +1,7 @@
+namespace WeltaRel.Tracking
+{
+    interface ITrackingProvider
+    {
+        void Send(string actionName, object data);
+    }
+}
