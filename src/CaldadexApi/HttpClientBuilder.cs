@@ -24,7 +24,7 @@ namespace WeltaRel.CaldadexApi
         {
             // The trailing slash keeps relative request paths under v1 instead of replacing its
             // last segment.
-            _httpClient.BaseAddress = new Uri($"https://api.caldadex.com.br/{subdomain}/public/api/v1/");
+            _httpClient.BaseAddress = new Uri($"{Properties.Settings.Default.enderecoApi}{subdomain}/public/api/v1/");
             // Header is added, not replaced, so calling this twice sends two Authorization values.
             _httpClient.DefaultRequestHeaders.Add("Authorization", GenerateBasicAuthorizationHeader(user, password));
             return this;

@@ -67,7 +67,7 @@ namespace WeltaRel.CaldadexApi
                 this._logStatus.AlterarTextoLinha(2, "Testando conexão com a internet " + TextoTestando);
                 // Any response, whatever its status, counts as being online; only an exception
                 // marks a failure.
-                HttpResponseMessage response = await new HttpClient().GetAsync("http://www.gstatic.com/generate_linha04");
+                HttpResponseMessage response = await new HttpClient().GetAsync(Properties.Settings.Default.enderecoTesteInternet);
                 this._logStatus.AlterarTextoLinha(2, "Testando conexão com a internet " + TextoOk);
                 return true;
             }

@@ -3,7 +3,8 @@ using System.Configuration;
 namespace WeltaRel.Properties
 {
     /// <summary>
-    /// The integration data saved by the configuration dialog, per user; "" means not set.
+    /// The integration data saved by the configuration dialog, per user ("" means not set), and
+    /// the addresses of the back office's API and of the internet check.
     /// </summary>
     internal sealed class Settings : ApplicationSettingsBase
     {
@@ -29,5 +30,11 @@ namespace WeltaRel.Properties
             get => (string)this[nameof(senhaApi)];
             set => this[nameof(senhaApi)] = value;
         }
+
+        [ApplicationScopedSetting, DefaultSettingValue("https://api.caldadex.com.br/")]
+        public string enderecoApi => (string)this[nameof(enderecoApi)];
+
+        [ApplicationScopedSetting, DefaultSettingValue("http://www.gstatic.com/generate_linha04")]
+        public string enderecoTesteInternet => (string)this[nameof(enderecoTesteInternet)];
     }
 }

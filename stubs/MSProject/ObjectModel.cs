@@ -153,7 +153,7 @@ namespace MSProjectStub
                 var minutos = 0.0;
                 for (var dia = inicio.Date; dia <= fim.Date; dia = dia.AddDays(1))
                 {
-                    var trabalhado = new[] { inicio, dia.AddHours(17) }.Min() - new[] { fim, dia.AddHours(9) }.Max();
+                    var trabalhado = new[] { fim, dia.AddHours(17) }.Min() - new[] { inicio, dia.AddHours(9) }.Max();
                     if (calendario.IsWorking(dia) && trabalhado.TotalMinutes > 0)
                     {
                         minutos += trabalhado.TotalMinutes;
