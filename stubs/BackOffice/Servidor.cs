@@ -86,8 +86,9 @@ namespace BackOffice
             }
             catch (Exception e)
             {
-                status = e is Erro erro ? erro.Status : 400;
-                corpo = new JObject { ["status"] = status, ["developerMessage"] = e.Message, ["clientMessage"] = e is Erro ? ((Erro)e).ClientMessage : e.Message };
+                var erro = e as Erro ?? new Erro(400, e.Message);
+                status = erro.Status;
+                corpo = new JObject { ["status"] = status, ["developerMessage"] = erro.Message, ["clientMessage"] = erro.ClientMessage };
             }
             var bytes = Encoding.UTF8.GetBytes(corpo.ToString(Formatting.None));
             contexto.Response.StatusCode = status;

@@ -376,7 +376,6 @@ namespace MSProjectStub
 
         public object Working
         {
-            get => _calendar.IsWorking(_date);
             set => _calendar.DayWorking[_date] = Convert.ToBoolean(value);
         }
     }
