@@ -121,13 +121,13 @@ namespace MSProjectStub
         /// </summary>
         public object Start
         {
-            get => OutlineChildren.Count > 0 ? Children.Min(task => (DateTime)task.Start) : _start;
+            get => Children.Any() ? Children.Min(task => (DateTime)task.Start) : _start;
             set => _start = Convert.ToDateTime(value);
         }
 
         public object Finish
         {
-            get => OutlineChildren.Count > 0 ? Children.Max(task => (DateTime)task.Finish) : _finish;
+            get => Children.Any() ? Children.Max(task => (DateTime)task.Finish) : _finish;
             set => _finish = Convert.ToDateTime(value);
         }
 
@@ -171,7 +171,7 @@ namespace MSProjectStub
             get => _outlineLevel;
             set
             {
-                var anterior = Rows.IndexOf(this) > 0 ? Rows[Rows.IndexOf(this) - 1]._outlineLevel : 0;
+                var anterior = ID > 1 ? Rows[ID - 2]._outlineLevel : 0;
                 if (value < 1 || value > anterior + 1)
                 {
                     throw new COMException("The argument value is not valid.");
@@ -180,7 +180,7 @@ namespace MSProjectStub
             }
         }
 
-        public Task OutlineParent => Rows.Take(Rows.IndexOf(this)).LastOrDefault(task => task._outlineLevel < _outlineLevel);
+        public Task OutlineParent => Rows.Take(ID - 1).LastOrDefault(task => task._outlineLevel < _outlineLevel);
 
         private IEnumerable<ProjectTask> Children => Rows.Skip(ID).TakeWhile(task => task._outlineLevel > _outlineLevel).Where(task => task._outlineLevel == _outlineLevel + 1);
 
