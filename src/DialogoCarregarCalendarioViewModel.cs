@@ -79,7 +79,7 @@ namespace WeltaRel
                 }
                 TituloJanela = TextoFalha;
                 TextoVisivel = TrataMensagensDeErros.RetornaMensagemDeErro(exception.Message);
-                Status = StatusDaOperacao.Encerrado;
+                Status = StatusDaOperacao.Falha;
                 CorBarraProgresso = CorBarraProgressoErro;
                 Guid idErro = Guid.NewGuid();
                 _tracking.RegistraErro(idErro.ToString());

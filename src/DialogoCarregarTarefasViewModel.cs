@@ -47,6 +47,7 @@ namespace WeltaRel
 
         private void IniciaCamposDaView()
         {
+            Current = 0;
             Progresso = 0;
             TituloJanela = TextoTitulo;
             TextoVisivel = TextoCarregandoTarefas;
@@ -102,6 +103,7 @@ namespace WeltaRel
                     TituloJanela = TextoFalhaTarefas;
                     TextoVisivel = TrataMensagensDeErros.RetornaMensagemDeErro(excecao.Message);
                     CorBarraProgresso = CorBarraProgressoErro;
+                    Status = StatusDaOperacao.Falha;
                     Concluir();
 
                     // The same generated id goes to both calls so the error and its message can be

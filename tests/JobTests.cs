@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using System.Threading.Tasks;
@@ -26,6 +27,19 @@ namespace WeltaRel.Tests
             Assert.Equal(new[] { "Iniciando testes...", "Testando conexão com a internet [Ok]", "Testando acesso ao subdomínio [Ok]", "Testando autenticação com Usuário e Senha [Ok]" }, (await Testa("construtora", "senha-api")).Split('\n'));
             Assert.EndsWith("Testando autenticação com Usuário e Senha [Falha ao autenticar]", await Testa("construtora", "errada"));
             Assert.EndsWith("Testando acesso ao subdomínio [Erro]", await Testa("outra", "senha-api"));
+
+            var internet = Properties.Settings.Default.enderecoTesteInternet;
+            Properties.Settings.Default["enderecoTesteInternet"] = "http://127.0.0.1:1/";
+            try
+            {
+                var semInternet = new DialogoTestarConexaoViewModel();
+                await new TesteConexao(semInternet, new ConfigApp("construtora", "integracao", "senha-api")).IniciarTeste();
+                Assert.Equal(("Testando conexão com a internet [Erro]", false), (semInternet.TextoLog.Split('\n').Last(), semInternet.Running));
+            }
+            finally
+            {
+                Properties.Settings.Default["enderecoTesteInternet"] = internet;
+            }
         }
 
         [Fact]
@@ -46,7 +60,7 @@ namespace WeltaRel.Tests
         }
 
         [Fact]
-        public void CarregarTarefasCreatesTheUnitsTasks()
+        public async Task CarregarTarefasCreatesTheUnitsTasks()
         {
             var project = AddIn.Inicia();
 
@@ -61,6 +75,16 @@ namespace WeltaRel.Tests
             Assert.Equal(new DateTime(2027, 1, 11, 9, 0, 0), project.Tarefa("3").Start);
             Assert.Equal(new DateTime(2027, 1, 29, 17, 0, 0), project.Tarefa("1").Finish);
             Assert.Empty(ConfigObraUnidadeService.GetNovasTarefasCopiadas());
+
+            project = AddIn.Inicia();
+            var predecessora = new Predecessora { taskNumber = 40000, timeUnit = "MINUTES", relationType = "FINISH_START" };
+            await CaldadexService.GetInstance().SendTasks(project.ObraUnidade(), new List<ApiPut>
+            {
+                new ApiPut { id = "40000", description = "Reboco", level = 1, startDate = "2027-01-04", finishDate = "2027-01-08", predecessors = new List<Predecessora>() },
+                new ApiPut { id = "40001", description = "Pintura", level = 1, startDate = "2027-01-11", finishDate = "2027-01-15", predecessors = new List<Predecessora> { predecessora } }
+            }, true);
+            Assert.Equal("Tarefas Carregadas Com Sucesso", AddIn.Espera(new DialogoCarregarTarefasViewModel()).TextoVisivel);
+            Assert.Equal("1", project.Tarefa("40001").Predecessors);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -120,16 +121,18 @@ namespace WeltaRel.Tests
 
             CaldadexService.GetInstance().UpdateWebClient(new ConfigApp("construtora", "integracao", "errada"));
             var login = AddIn.Espera(new DialogoCarregarTarefasViewModel());
-            Assert.Equal(("Falha ao Carregar Tarefas", "Houve uma falha na autenticação. Por favor, verifique as configurações de integração"), (login.TituloJanela, login.TextoVisivel));
+            Assert.Equal(("Falha ao Carregar Tarefas", "Houve uma falha na autenticação. Por favor, verifique as configurações de integração", DialogoBarraDeProgressoViewModel.StatusDaOperacao.Falha), (login.TituloJanela, login.TextoVisivel, login.Status));
 
             project = AddIn.Inicia(obra: 99);
             var calendario = AddIn.Espera(new DialogoCarregarCalendarioViewModel());
-            Assert.Equal(("Calendário não encontrado para esta Obra.", DialogoBarraDeProgressoViewModel.StatusDaOperacao.Encerrado), (calendario.TextoVisivel, calendario.Status));
+            Assert.Equal(("Calendário não encontrado para esta Obra.", DialogoBarraDeProgressoViewModel.StatusDaOperacao.Falha), (calendario.TextoVisivel, calendario.Status));
 
             project.Number1 = 12;
             project.Number2 = 9;
             ConfigObraUnidadeService.InicializaArquivo();
             Assert.Equal("Unidade Construtiva inexistente no Caldadex.", AddIn.Espera(new DialogoCarregarTarefasViewModel()).TextoVisivel);
+            project.Number2 = 0;
+            Assert.False(project.IsObraConfigurada());
         }
 
         [Theory]
@@ -162,6 +165,7 @@ namespace WeltaRel.Tests
             var project = AddIn.Inicia();
             ConfigAppService.InicializaArquivo();
             ConfigAppService.AtualizaDadosDeIntegracao("arquivo", "usuario-arquivo", "senha-arquivo");
+            Assert.False(File.Exists(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CaldadexProject", "config.json")));
             Assert.Equal("construtora", ConfigAppService.RecuperaDadosDeConfiguracao().caldadexUrl);
 
             project.Text1 = "";

@@ -75,6 +75,7 @@ namespace WeltaRel.CaldadexApi
             {
                 ConfigAppService.SalvaErroEmArquivo(e.Message, e.StackTrace);
                 this._logStatus.AlterarTextoLinha(2, "Testando conexão com a internet " + TextoErro);
+                this._logStatus.Concluir();
                 return false;
             }
         }
@@ -90,9 +91,10 @@ namespace WeltaRel.CaldadexApi
             }
             catch (Exception e)
             {
-                // Only a not-found error means the address is wrong; any other error, such as a
-                // login failure, still proves the server answered.
-                if (!(e is HttpNotFoundException))
+                // A not-found error means the address is wrong, and a request with no answer means
+                // it can't be reached; an error the server answered with, such as a login failure,
+                // still proves the server answered.
+                if (e is HttpAuthenticationException || e is HttpAuthorizationException || e is HttpGenericException)
                 {
                     this._logStatus.AlterarTextoLinha(3, "Testando acesso ao subdomínio " + TextoOk);
                     return true;

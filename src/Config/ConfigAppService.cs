@@ -5,7 +5,7 @@ using MSProject = Microsoft.Office.Interop.MSProject;
 namespace WeltaRel.Config
 {
     /// <summary>
-    /// Static helpers over a single machine-wide JSON file holding the integration address and API
+    /// Static helpers over a single per-user JSON file holding the integration address and API
     /// credentials, plus an append-only text error log.
     /// </summary>
     class ConfigAppService
@@ -128,8 +128,9 @@ namespace WeltaRel.Config
 
         private static string GetCaminho()
         {
-            // The folder is shared by all users of the machine, not per user.
-            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "CaldadexProject/");
+            // The folder is the user's own, not shared by the machine's users, since the file holds
+            // the API password.
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CaldadexProject/");
         }
 
         private static string GetCaminhoObraConfigArquivo()

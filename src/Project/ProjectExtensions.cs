@@ -39,13 +39,13 @@ namespace WeltaRel.Project
         }
 
         /// <summary>
-        /// default(long) * default(long) is 0, so the project counts as configured when either code
-        /// is non-zero.
+        /// default(long) * default(long) is 0, so the project counts as configured only when both
+        /// codes are non-zero.
         /// </summary>
         public static bool IsObraConfigurada(this Microsoft.Office.Interop.MSProject.Project project)
         {
             var obraUnidade = project.ObraUnidade();
-            return obraUnidade.CodigoObra != default(long) * default(long) || obraUnidade.CodigoUnidade != default(long) * default(long);
+            return obraUnidade.CodigoObra != default(long) * default(long) && obraUnidade.CodigoUnidade != default(long) * default(long);
         }
 
         public static bool HasTasks(this Microsoft.Office.Interop.MSProject.Project project)

@@ -102,14 +102,14 @@ namespace WeltaRel.Project
             foreach (Task task in _project.Tasks)
             {
                 List<int> idsTarefaPredecessora = new List<int>();
-                // Text30 must parse as Int16. An empty or too large id throws here.
-                if (idPredecessorasParaIdTarefasMap.TryGetValue(Convert.ToInt16(task.Text30), out idsTarefaPredecessora!))
+                // Text30 must parse as Int32. An empty or too large id throws here.
+                if (idPredecessorasParaIdTarefasMap.TryGetValue(Convert.ToInt32(task.Text30), out idsTarefaPredecessora!))
                 {
                     foreach (int idPredecessora in idsTarefaPredecessora)
                     {
                         // Here task is the predecessor and idPredecessora holds the dependent
                         // task's id, which matches the key order of predecessoraMap.
-                        Predecessora predecessora = predecessoraMap[(idPredecessora, Convert.ToInt16(task.Text30))];
+                        Predecessora predecessora = predecessoraMap[(idPredecessora, Convert.ToInt32(task.Text30))];
                         Task taskPredecessora = idDeTarefaParaTarefaMap[idPredecessora];
                         PjTaskLinkType pjRelacao = GetTipoPredecessao(predecessora.relationType);
                         // Adds task as a predecessor of the dependent task, with the lag in
@@ -160,7 +160,7 @@ namespace WeltaRel.Project
             foreach (Task task in _project.Tasks)
             {
                 // Every task must carry a distinct numeric Text30. A duplicate makes Add throw.
-                idDeTarefaParaTarefaMap.Add(Convert.ToInt16(task.Text30), task);
+                idDeTarefaParaTarefaMap.Add(Convert.ToInt32(task.Text30), task);
             }
 
             return idDeTarefaParaTarefaMap;
@@ -332,7 +332,7 @@ namespace WeltaRel.Project
 
                 tasksParaSincronizar.Add(apiPutTarefa);
                 progressoAtual++;
-                dialog.UpdateTextoVisivel(progressoAtual, _project.Tasks.Count);
+                dialog.UpdateTextoVisivel(progressoAtual, tarefasProject.Count);
             }
             return tasksParaSincronizar;
         }
@@ -431,7 +431,7 @@ namespace WeltaRel.Project
         {
             // Stores the current percentage as the new reference, for the same tasks
             // RecuperaProgressLogParaApi reports.
-            var tarefasPararAtualizar = _project.Tasks.OfType<Task>().Where(task => PossuiAvancoMedido(task)).Where(task => TarefaNaoAgrupadora(task)).Where(task => DuracaoMaiorQueUmDia(task));
+            var tarefasPararAtualizar = _project.Tasks.OfType<Task>().Where(task => Convert.ToDouble(task.PercentComplete) > 0).Where(task => PossuiAvancoMedido(task)).Where(task => TarefaNaoAgrupadora(task)).Where(task => DuracaoMaiorQueUmDia(task));
             tarefasPararAtualizar.ToList().ForEach(task => AtualizaTexto28(task));
         }
 
