@@ -53,6 +53,7 @@ namespace WeltaRel.Tests
             project.Text3 = "senha-api";
             project.Number1 = obra;
             project.Number2 = 3;
+            ConfigAppService.InicializaArquivo();
             ConfigObraUnidadeService.InicializaArquivo();
             CaldadexService.GetInstance().UpdateWebClient(ConfigAppService.RecuperaDadosDeConfiguracao());
             return project;
