@@ -8,13 +8,13 @@ namespace WeltaRel.CaldadexApi
     /// </summary>
     class TrataMensagensDeErros
     {
-        private static readonly string ERRO_PERMISSAO_GET_TAREFAS = $"Você não possui autorização para utilizar {" "}o \"GET Tarefas\" pertencente ao grupo de \"Planejamentos de obra\" ";
-        private static readonly string ERRO_PERMISSAO_PUT_TAREFAS = $"Você não possui autorização para utilizar {" "}o \"PUT Tarefas\" pertencente ao grupo de \"Planejamentos de obra\"";
-        private static readonly string ERRO_PERMISSAO_ACOMPANHAMENTO_ITENS = $"Você não possui autorização para utilizar {" "}1 dos 3 \"GET Registro de medição\" pertencente ao grupo de \"Acompanhamentos de obra\"";
-        private static readonly string ERRO_PERMISSAO_POST_ACOMPANHAMENTO = $"Você não possui autorização para utilizar {" "}o \"POST Registro de medição\" pertencente ao grupo de \"Acompanhamentos de obra\"";
-        private static readonly string ERRO_PERMISSAO_GET_ACOMPANHAMENTO = $"Você não possui autorização para utilizar {" "}1 dos 3 \"GET Registro de medição\" pertencente ao grupo de \"Acompanhamentos de obra\"";
-        private static readonly string ERRO_PERMISSAO_GET_FOLGAS = $"Você não possui autorização para utilizar {" "}o \"GET folgas\" pertencente ao grupo de \"Calendários de obra\"";
-        private static readonly string ERRO_PERMISSAO_GET_CALENDARIO = $"Você não possui autorização para utilizar {" "}o \"GET Calendários\" pertencente ao grupo de \"Calendários de obra\"";
+        private static readonly string ERRO_PERMISSAO_GET_TAREFAS = $"{PREFIXO_ERRO_AUTORIZACAO} o \"GET Tarefas\" pertencente ao grupo de \"Planejamentos de obra\" ";
+        private static readonly string ERRO_PERMISSAO_PUT_TAREFAS = $"{PREFIXO_ERRO_AUTORIZACAO} o \"PUT Tarefas\" pertencente ao grupo de \"Planejamentos de obra\"";
+        private static readonly string ERRO_PERMISSAO_ACOMPANHAMENTO_ITENS = $"{PREFIXO_ERRO_AUTORIZACAO} 1 dos 3 \"GET Registro de medição\" pertencente ao grupo de \"Acompanhamentos de obra\"";
+        private static readonly string ERRO_PERMISSAO_POST_ACOMPANHAMENTO = $"{PREFIXO_ERRO_AUTORIZACAO} o \"POST Registro de medição\" pertencente ao grupo de \"Acompanhamentos de obra\"";
+        private static readonly string ERRO_PERMISSAO_GET_ACOMPANHAMENTO = $"{PREFIXO_ERRO_AUTORIZACAO} 1 dos 3 \"GET Registro de medição\" pertencente ao grupo de \"Acompanhamentos de obra\"";
+        private static readonly string ERRO_PERMISSAO_GET_FOLGAS = $"{PREFIXO_ERRO_AUTORIZACAO} o \"GET folgas\" pertencente ao grupo de \"Calendários de obra\"";
+        private static readonly string ERRO_PERMISSAO_GET_CALENDARIO = $"{PREFIXO_ERRO_AUTORIZACAO} o \"GET Calendários\" pertencente ao grupo de \"Calendários de obra\"";
         /// <summary>
         /// Refreshed on every call to RetornaMensagemDeErro; the Requisicao* path builders read it,
         /// so they only work after that refresh.
