@@ -28,24 +28,23 @@ namespace WeltaRel.Project
         /// Both references use the same fixed date, so the two together only mark a 9:00 to 17:00
         /// working day.
         /// </summary>
-        public static DateTime ReferenciaTemporalInicial(this Microsoft.Office.Interop.MSProject.Project e)
+        public static DateTime ReferenciaTemporalInicial(this Microsoft.Office.Interop.MSProject.Project project)
         {
             return new DateTime(2000, 1, 1, 9, 0, 0);
         }
 
-        public static DateTime ReferenciaTemporalFinal(this Microsoft.Office.Interop.MSProject.Project e)
+        public static DateTime ReferenciaTemporalFinal(this Microsoft.Office.Interop.MSProject.Project project)
         {
             return new DateTime(2000, 1, 1, 17, 0, 0);
         }
 
         /// <summary>
-        /// default(long) * default(long) is 0, so the project counts as configured only when both
-        /// codes are non-zero.
+        /// The project counts as configured only when both codes are non-zero.
         /// </summary>
         public static bool IsObraConfigurada(this Microsoft.Office.Interop.MSProject.Project project)
         {
             var obraUnidade = project.ObraUnidade();
-            return obraUnidade.CodigoObra != default(long) * default(long) && obraUnidade.CodigoUnidade != default(long) * default(long);
+            return obraUnidade.CodigoObra != 0 && obraUnidade.CodigoUnidade != 0;
         }
 
         public static bool HasTasks(this Microsoft.Office.Interop.MSProject.Project project)
@@ -53,7 +52,7 @@ namespace WeltaRel.Project
             return project.Tasks.Count > 0;
         }
 
-        public static string AddInVersion(this Microsoft.Office.Interop.MSProject.Project e)
+        public static string AddInVersion(this Microsoft.Office.Interop.MSProject.Project project)
         {
             return Assembly.GetExecutingAssembly().GetName().Version.ToString();
         }
