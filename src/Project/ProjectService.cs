@@ -101,20 +101,19 @@ namespace WeltaRel.Project
             var index = 0;
             foreach (Task task in _project.Tasks)
             {
-                List<int> idsTarefaPredecessora = new List<int>();
                 // Text30 must parse as Int32. An empty or too large id throws here.
-                if (idPredecessorasParaIdTarefasMap.TryGetValue(Convert.ToInt32(task.Text30), out idsTarefaPredecessora!))
+                if (idPredecessorasParaIdTarefasMap.TryGetValue(Convert.ToInt32(task.Text30), out List<int> idsTarefasDependentes))
                 {
-                    foreach (int idPredecessora in idsTarefaPredecessora)
+                    foreach (int idTarefaDependente in idsTarefasDependentes)
                     {
-                        // Here task is the predecessor and idPredecessora holds the dependent
-                        // task's id, which matches the key order of predecessoraMap.
-                        Predecessora predecessora = predecessoraMap[(idPredecessora, Convert.ToInt32(task.Text30))];
-                        Task taskPredecessora = idDeTarefaParaTarefaMap[idPredecessora];
+                        // Here task is the predecessor; predecessoraMap is keyed by the dependent
+                        // task's id, then the predecessor's number.
+                        Predecessora predecessora = predecessoraMap[(idTarefaDependente, Convert.ToInt32(task.Text30))];
+                        Task taskDependente = idDeTarefaParaTarefaMap[idTarefaDependente];
                         PjTaskLinkType pjRelacao = GetTipoPredecessao(predecessora.relationType);
                         // Adds task as a predecessor of the dependent task, with the lag in
                         // minutes.
-                        taskPredecessora.TaskDependencies.Add(task, pjRelacao, Convert.ToInt32(predecessora.duration));
+                        taskDependente.TaskDependencies.Add(task, pjRelacao, Convert.ToInt32(predecessora.duration));
                     }
                 }
 
@@ -139,12 +138,11 @@ namespace WeltaRel.Project
                     }
                     // Key is (task id, predecessor number). A repeated pair makes Add throw.
                     predecessoraMap.Add((tarefaApi.id, predecessora.taskNumber), predecessora);
-                    List<int> tarefasPredecessoras = new List<int>();
                     // Maps each predecessor number to the ids of the tasks that depend on it.
-                    if (idPredecessorasParaIdTarefasMap.TryGetValue((int)predecessora.taskNumber, out tarefasPredecessoras!))
+                    if (idPredecessorasParaIdTarefasMap.TryGetValue((int)predecessora.taskNumber, out List<int> tarefasDependentes))
                     {
-                        tarefasPredecessoras.Add(tarefaApi.id);
-                        idPredecessorasParaIdTarefasMap[(int)predecessora.taskNumber] = tarefasPredecessoras;
+                        tarefasDependentes.Add(tarefaApi.id);
+                        idPredecessorasParaIdTarefasMap[(int)predecessora.taskNumber] = tarefasDependentes;
                         continue;
                     }
                     idPredecessorasParaIdTarefasMap.Add((int)predecessora.taskNumber, new List<int> { tarefaApi.id });
@@ -184,8 +182,7 @@ namespace WeltaRel.Project
             switch (predecessora.timeUnit)
             {
                 case "DAYS":
-                    var retorno = predecessora.duration * 480;
-                    return retorno.ToString();
+                    return (predecessora.duration * 480).ToString();
                 default:
                     return "0";
             }
@@ -248,15 +245,14 @@ namespace WeltaRel.Project
         {
             // New ids continue after the highest numeric Text30 already present, or start at 1
             // when there is none.
-            var idsTarefas = _project.Tasks.OfType<Task>().Where(task => int.TryParse(task.Text30, out int idTarefaCaldadex)).Select(task => int.Parse(task.Text30)).ToList();
+            var idsTarefas = _project.Tasks.OfType<Task>().Where(task => int.TryParse(task.Text30, out _)).Select(task => int.Parse(task.Text30)).ToList();
             if (!idsTarefas.Any())
             {
                 _idAtual = 0;
             }
             else
             {
-                var maxId = idsTarefas.Max();
-                _idAtual = maxId;
+                _idAtual = idsTarefas.Max();
             }
             // Only new tasks with a duration of at least 1 get an id.
             _project.Tasks.OfType<Task>().Where(task => IsTarefaNova(task)).Where(task => (int)task.Duration >= 1).ToList().ForEach(task => AjustarIdETexto28DaTarefa(task));
@@ -342,14 +338,14 @@ namespace WeltaRel.Project
             List<Predecessora> predecessoras = new List<Predecessora>();
             foreach (TaskDependency dependencia in task.TaskDependencies)
             {
-                Task taskDependente = dependencia.From;
+                Task taskPredecessora = dependencia.From;
                 // Self-links and predecessors with a duration below 1 are left out. The
                 // predecessor's Text30 must be numeric or long.Parse throws.
-                if (taskDependente.ID != task.ID && (int)taskDependente.Duration >= 1)
+                if (taskPredecessora.ID != task.ID && (int)taskPredecessora.Duration >= 1)
                 {
                     Predecessora predecessora = new Predecessora();
                     predecessora.duration = (double)dependencia.Lag;
-                    predecessora.taskNumber = long.Parse(taskDependente.Text30);
+                    predecessora.taskNumber = long.Parse(taskPredecessora.Text30);
                     predecessora.taskBuildingUnitId = _project.ObraUnidade().CodigoUnidade;
                     // The lag is sent in minutes, the unit used when links are loaded.
                     predecessora.timeUnit = "MINUTES";
@@ -431,11 +427,11 @@ namespace WeltaRel.Project
         {
             // Stores the current percentage as the new reference, for the same tasks
             // RecuperaProgressLogParaApi reports.
-            var tarefasPararAtualizar = _project.Tasks.OfType<Task>().Where(task => Convert.ToDouble(task.PercentComplete) > 0).Where(task => PossuiAvancoMedido(task)).Where(task => TarefaNaoAgrupadora(task)).Where(task => DuracaoMaiorQueUmDia(task));
-            tarefasPararAtualizar.ToList().ForEach(task => AtualizaTexto28(task));
+            var tarefasParaAtualizar = _project.Tasks.OfType<Task>().Where(task => Convert.ToDouble(task.PercentComplete) > 0).Where(task => PossuiAvancoMedido(task)).Where(task => TarefaNaoAgrupadora(task)).Where(task => DuracaoMaiorQueUmDia(task));
+            tarefasParaAtualizar.ToList().ForEach(task => AtualizaTexto28(task));
         }
 
-        private dynamic TarefaNaoAgrupadora(dynamic task)
+        private bool TarefaNaoAgrupadora(dynamic task)
         {
             return task.OutlineChildren.Count == 0;
         }
@@ -482,8 +478,7 @@ namespace WeltaRel.Project
             {
                 throw new ArgumentException("Há registros de avanço no Project em Tarefas não registradas no Planejamento do Caldadex. Atualize o Planejamento clicando em \"Enviar tarefas\" e cadastre os Custos Tarefas nas novas Tarefas.");
             }
-            var idTask = long.Parse(task.Text30);
-            return idTask;
+            return long.Parse(task.Text30);
         }
 
         private bool TarefaNaoEnviadaParaOCaldadex(Task task)
@@ -522,7 +517,7 @@ namespace WeltaRel.Project
             task.Text28 = Convert.ToString(task.PercentComplete);
         }
 
-        private static dynamic ValidaArredondamentoParaCima(Task task, double diferenca)
+        private static bool ValidaArredondamentoParaCima(Task task, double diferenca)
         {
             var valorInteiroAntesDaVirgula = Math.Truncate(Convert.ToDouble(task.Text28));
 
@@ -538,7 +533,7 @@ namespace WeltaRel.Project
             return arredondamentoParaCima && diferenca >= 0.0001 && diferenca <= 0.9999;
         }
 
-        private static dynamic ValidaArredondamentoParaBaixo(Task task, double diferenca)
+        private static bool ValidaArredondamentoParaBaixo(Task task, double diferenca)
         {
             var valorInteiroAntesDaVirgula = Math.Truncate(Convert.ToDouble(task.Text28));
 
@@ -663,8 +658,8 @@ namespace WeltaRel.Project
         public bool CalendarioJaExiste()
         {
             string nomeCalendario = _project.NomeCalendario();
-            var teste = GetCalendario(nomeCalendario, false);
-            return teste.Name.Equals(nomeCalendario);
+            var calendario = GetCalendario(nomeCalendario, false);
+            return calendario.Name.Equals(nomeCalendario);
         }
 
         public bool ProjetoAtivoPossuiCalendarioCaldadex() => _project.Calendar.Name.Equals(_project.NomeCalendario());
