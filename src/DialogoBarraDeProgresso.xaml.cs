@@ -5,11 +5,11 @@ namespace WeltaRel
 {
     public partial class DialogoBarraDeProgresso : Window
     {
-        public DialogoBarraDeProgresso(DialogoBarraDeProgressoViewModel ViewModel)
+        public DialogoBarraDeProgresso(DialogoBarraDeProgressoViewModel viewModel)
         {
             InitializeComponent();
-            this.DataContext = ViewModel;
-            ViewModel.PropertyChanged += View_OnViewModelStatusChanged;
+            this.DataContext = viewModel;
+            viewModel.PropertyChanged += View_OnViewModelStatusChanged;
         }
 
         /// <summary>

@@ -17,9 +17,8 @@ namespace WeltaRel
         {
             // Flow exceptions appear as a notice with their own label and message and no stack
             // trace. Any other exception shows its message followed by its stack trace.
-            if (exception is UseCaseFlowException)
+            if (exception is UseCaseFlowException exceptionFlow)
             {
-                UseCaseFlowException exceptionFlow = (UseCaseFlowException)exception;
                 Window.Title = "Atenção";
                 Label.Content = exceptionFlow.Label;
                 TextoErro.Text = exceptionFlow.Mensagem;

@@ -50,7 +50,7 @@ namespace WeltaRel
 
         public void AlterarTextoLinha(int linha, string novoTexto)
         {
-            AdicionaOuAtualiza<int ,string>(linhas, linha, novoTexto);
+            AdicionaOuAtualiza(linhas, linha, novoTexto);
             MontaTexto();
         }
 

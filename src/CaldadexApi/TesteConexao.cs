@@ -67,7 +67,7 @@ namespace WeltaRel.CaldadexApi
                 this._logStatus.AlterarTextoLinha(2, "Testando conexão com a internet " + TextoTestando);
                 // Any response, whatever its status, counts as being online; only an exception
                 // marks a failure.
-                HttpResponseMessage response = await new HttpClient().GetAsync(Properties.Settings.Default.enderecoTesteInternet);
+                await new HttpClient().GetAsync(Properties.Settings.Default.enderecoTesteInternet);
                 this._logStatus.AlterarTextoLinha(2, "Testando conexão com a internet " + TextoOk);
                 return true;
             }
@@ -85,7 +85,7 @@ namespace WeltaRel.CaldadexApi
             try
             {
                 this._logStatus.AlterarTextoLinha(3, "Testando acesso ao subdomínio " + TextoTestando);
-                HttpResponseMessage response = await this._httpClient.GetAsync("hooks");
+                await this._httpClient.GetAsync("hooks");
                 this._logStatus.AlterarTextoLinha(3, "Testando acesso ao subdomínio " + TextoOk);
                 return true;
             }
@@ -113,7 +113,7 @@ namespace WeltaRel.CaldadexApi
                 // Requests a path that cannot exist: not-found means the credentials were
                 // accepted, an authentication error means they were rejected. A success response
                 // cannot be interpreted, so it is reported as not verifiable.
-                HttpResponseMessage response = await this._httpClient.GetAsync("endpoint_que_nao_existe");
+                await this._httpClient.GetAsync("endpoint_que_nao_existe");
                 this._logStatus.AlterarTextoLinha(4, "Testando autenticação com Usuário e Senha [Não foi possível verificar]");
                 this._logStatus.Concluir();
                 return false;

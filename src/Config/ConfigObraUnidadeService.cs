@@ -56,8 +56,7 @@ namespace WeltaRel.Config
         private static ConfigObraUnidade RecuperaArquivo()
         {
             string textoJSON = File.ReadAllText(GetCaminhoObraConfigArquivo());
-            ConfigObraUnidade config = Newtonsoft.Json.JsonConvert.DeserializeObject<ConfigObraUnidade>(textoJSON);
-            return config;
+            return Newtonsoft.Json.JsonConvert.DeserializeObject<ConfigObraUnidade>(textoJSON);
         }
 
         public static void SetNovaTarefaCopiada(int idDaTarefa)

@@ -37,7 +37,7 @@ namespace WeltaRel.Tracking
             _trackingService = trackingService;
             _obra = _project.ObraUnidade().CodigoObra.ToString();
             _unidade = _project.ObraUnidade().CodigoUnidade.ToString();
-            _addInVersion = _project.AddInVersion().ToString();
+            _addInVersion = _project.AddInVersion();
             // Starting here means Duration covers everything between construction and the Registra
             // call, including the caller's work.
             _stopwatch.Start();
