@@ -142,7 +142,6 @@ namespace WeltaRel.Project
                     if (idPredecessorasParaIdTarefasMap.TryGetValue((int)predecessora.taskNumber, out List<int> tarefasDependentes))
                     {
                         tarefasDependentes.Add(tarefaApi.id);
-                        idPredecessorasParaIdTarefasMap[(int)predecessora.taskNumber] = tarefasDependentes;
                         continue;
                     }
                     idPredecessorasParaIdTarefasMap.Add((int)predecessora.taskNumber, new List<int> { tarefaApi.id });
